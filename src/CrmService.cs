@@ -224,7 +224,7 @@ namespace CrmTest_dotNet1_1.com.obravan.crm {
     /// "unset" state.
     /// </summary>
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/Scheduling")]
-    public class AppointmentRequest {
+    public class AppointmentRequest : Request {
         public System.Guid ServiceId;
         
         public int AnchorOffset;
@@ -416,7 +416,7 @@ namespace CrmTest_dotNet1_1.com.obravan.crm {
     /// empty or null proposal list.
     /// </summary>
     [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/Scheduling")]
-    public class SearchResults {
+    public class SearchResults : Response {
         public AppointmentProposal[] Proposals;
         
         public TraceInfo TraceInfo;
@@ -475,5 +475,83 @@ namespace CrmTest_dotNet1_1.com.obravan.crm {
         public TraceInfo TraceInfo;
         
         public System.Guid ActivityId;
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/WebServices")]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(AppointmentRequest))]
+    public abstract class Request {
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/WebServices")]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(SearchResults))]
+    public abstract class Response {
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/WebServices")]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(DynamicEntity))]
+    public abstract class BusinessEntity {
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/WebServices")]
+    public class DynamicEntity : BusinessEntity {
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string Name;
+
+        [System.Xml.Serialization.XmlArrayItemAttribute("Property", IsNullable=false)]
+        public Property[] Properties;
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/WebServices")]
+    public class Property {
+        [System.Xml.Serialization.XmlAttributeAttribute()]
+        public string Name;
+
+        public object Value;
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/WebServices")]
+    public class BusinessEntityCollection {
+        public BusinessEntity[] BusinessEntities;
+
+        public bool MoreRecords;
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/CoreTypes")]
+    public class CrmReference : Moniker {
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/Query")]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(ColumnSet))]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(AllColumns))]
+    public abstract class ColumnSetBase {
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/Query")]
+    public class ColumnSet : ColumnSetBase {
+        [System.Xml.Serialization.XmlArrayItemAttribute("Attribute")]
+        public string[] Attributes;
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/Query")]
+    public class AllColumns : ColumnSetBase {
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/Query")]
+    [System.Xml.Serialization.XmlIncludeAttribute(typeof(QueryExpression))]
+    public abstract class QueryBase {
+        public string EntityName;
+
+        public ColumnSetBase ColumnSet;
+    }
+
+    [System.Xml.Serialization.XmlTypeAttribute(Namespace="http://schemas.microsoft.com/crm/2006/Query")]
+    public class QueryExpression : QueryBase {
+        public FilterExpression Criteria;
+
+        public OrderExpression[] Orders;
+
+        public LinkEntity[] LinkEntities;
+
+        public PagingInfo PageInfo;
     }
 }
