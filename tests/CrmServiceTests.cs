@@ -75,5 +75,38 @@ namespace CrmTest_dotNet1_1.com.obravan.crm {
             IAsyncResult deleting = service.BeginDelete("account", Guid.NewGuid(), null, null);
             Assert.Throws<SoapException>(() => service.EndDelete(deleting));
         }
+
+        [Fact]
+        public void RetrieveMultipleFiltersLinksOrdersAndPages() {
+            Guid owner = Guid.NewGuid();
+            foreach (object[] account in new[] { new object[] { "Acme", "Oslo", 50, 2 }, new object[] { "Beta", "oslo", 10, 1 }, new object[] { "Corp", "Oslo", 30, 2 }, new object[] { "Delta", "Bergen", 40, 1 }, new object[] { "Echo", "Oslo", 60, 1 }, new object[] { "Fox", "Oslo", 20, 1 } }) {
+                Guid id = service.Create(Entity("account", "name", account[0], "city", account[1], "employees", account[2], "rating", account[3], "ownerid", account[0].Equals("Beta") ? new CrmReference { Id = owner } : null));
+                if (!account[0].Equals("Echo")) service.Create(Entity("contact", "parentcustomerid", new CrmReference { Id = id, Name = "account" }));
+            }
+            QueryExpression query = new QueryExpression { EntityName = "account", ColumnSet = new ColumnSet { Attributes = new[] { "name" } } };
+            FilterExpression either = new FilterExpression { FilterOperator = LogicalOperator.Or, Conditions = new[] { new ConditionExpression { AttributeName = "employees", Operator = ConditionOperator.GreaterThan, Values = new object[] { 25 } }, new ConditionExpression { AttributeName = "ownerid", Operator = ConditionOperator.Equal, Values = new object[] { new CrmReference { Id = owner } } } } };
+            query.Criteria = new FilterExpression { Conditions = new[] { new ConditionExpression { AttributeName = "city", Operator = ConditionOperator.Equal, Values = new object[] { "OSLO" } }, null }, Filters = new[] { either } };
+            query.LinkEntities = new[] { new LinkEntity { LinkFromAttributeName = "accountid", LinkToEntityName = "contact", LinkToAttributeName = "parentcustomerid" } };
+            query.Orders = new[] { new OrderExpression { AttributeName = "rating" }, new OrderExpression { AttributeName = "employees", OrderType = OrderType.Descending } };
+            query.PageInfo = new PagingInfo { PageNumber = 1, Count = 2 };
+            BusinessEntityCollection page = service.RetrieveMultiple(query);
+            Assert.Equal(new object[] { "Beta", "Acme" }, page.BusinessEntities.Select(e => Get(e, "name")));
+            Assert.True(page.MoreRecords);
+            query.PageInfo.PageNumber = 2;
+            page = service.RetrieveMultiple(query);
+            Assert.Equal(new object[] { "Corp" }, page.BusinessEntities.Select(e => Get(e, "name")));
+            Assert.False(page.MoreRecords);
+        }
+
+        [Fact]
+        public void FetchReturnsTheResultSet() {
+            service.Create(Entity("account", "name", "Acme", "city", "Oslo", "employees", 50));
+            service.Create(Entity("account", "name", "Beta", "city", "Bergen", "employees", 10));
+            service.Create(Entity("account", "name", "Corp", "city", "Oslo", "employees", 9));
+            service.Create(Entity("account", "name", "Delta", "city", "Oslo", "employees", 10));
+            string fetch = "<fetch><entity name='account'><attribute name='name'/><filter><condition attribute='city' operator='eq' value='Oslo'/><condition attribute='employees' operator='ge' value='10'/></filter><order attribute='employees' descending='false'/></entity></fetch>";
+            Assert.Equal("<resultset><result><name>Delta</name></result><result><name>Acme</name></result></resultset>", service.Fetch(fetch));
+            Assert.Throws<SoapException>(() => service.Fetch("<fetch><entity name='account'>"));
+        }
     }
 }
