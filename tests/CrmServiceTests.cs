@@ -108,5 +108,26 @@ namespace CrmTest_dotNet1_1.com.obravan.crm {
             Assert.Equal("<resultset><result><name>Delta</name></result><result><name>Acme</name></result></resultset>", service.Fetch(fetch));
             Assert.Throws<SoapException>(() => service.Fetch("<fetch><entity name='account'>"));
         }
+
+        [Fact]
+        public void ExecuteProposesSlotsInTheWindow() {
+            Guid user = service.Create(Entity("systemuser", "name", "Ann"));
+            AppointmentRequest request = new AppointmentRequest { RequiredResources = new[] { new RequiredResource { ResourceId = user } }, Duration = 45, NumberOfResults = 5 };
+            request.SearchWindowStart = new CrmDateTime { Value = "2026-01-05T09:00:00" };
+            request.SearchWindowEnd = new CrmDateTime { Value = "2026-01-05T11:00:00" };
+            SearchResults forward = (SearchResults)service.Execute(request);
+            Assert.Equal(new[] { "09:00:00-09:45:00", "09:45:00-10:30:00" }, forward.Proposals.Select(p => p.Start.Value.Substring(11) + "-" + p.End.Value.Substring(11)));
+            Assert.Equal("Ann", forward.Proposals[0].ProposalParties.Single().DisplayName);
+            Assert.Equal("systemuser", forward.Proposals[0].ProposalParties.Single().EntityName);
+            request.Direction = SearchDirection.Backward;
+            SearchResults backward = (SearchResults)service.Execute(request);
+            Assert.Equal(new[] { "10:15:00-11:00:00", "09:30:00-10:15:00" }, backward.Proposals.Select(p => p.Start.Value.Substring(11) + "-" + p.End.Value.Substring(11)));
+            Guid unknown = Guid.NewGuid();
+            request.RequiredResources = new[] { new RequiredResource { ResourceId = unknown } };
+            SearchResults missing = (SearchResults)service.Execute(request);
+            Assert.Empty(missing.Proposals);
+            Assert.Equal("ResourceNotFound", missing.TraceInfo.ErrorInfoList.Single().ErrorCode);
+            Assert.Equal(unknown, missing.TraceInfo.ErrorInfoList.Single().ResourceList.Single().Id);
+        }
     }
 }
