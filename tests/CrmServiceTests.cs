@@ -4,6 +4,7 @@ namespace CrmTest_dotNet1_1.com.obravan.crm {
     using System.Net;
     using System.Net.Sockets;
     using System.Web.Services.Protocols;
+    using System.Xml.Linq;
     using Xunit;
 
     // Each test starts its own stand-in server on a free loopback port.
@@ -128,6 +129,31 @@ namespace CrmTest_dotNet1_1.com.obravan.crm {
             Assert.Empty(missing.Proposals);
             Assert.Equal("ResourceNotFound", missing.TraceInfo.ErrorInfoList.Single().ErrorCode);
             Assert.Equal(unknown, missing.TraceInfo.ErrorInfoList.Single().ResourceList.Single().Id);
+        }
+
+        [Theory]
+        [InlineData("<condition attribute='city' operator='like' value='o_l%'/>", "Acme")]
+        [InlineData("<condition attribute='city' operator='not-like' value='o%'/>", "Corp")]
+        [InlineData("<condition attribute='city' operator='in'><value>Rome</value><value>bergen</value></condition>", "Corp")]
+        [InlineData("<condition attribute='city' operator='not-in'><value>Bergen</value></condition>", "Acme")]
+        [InlineData("<condition attribute='city' operator='null'/>", "Beta")]
+        [InlineData("<condition attribute='city' operator='not-null'/>", "Acme,Corp")]
+        [InlineData("<condition attribute='employees' operator='lt' value='10'/>", "Corp")]
+        [InlineData("<condition attribute='employees' operator='ne' value='10'/>", "Acme,Corp")]
+        [InlineData("<filter type='or'><condition attribute='city' operator='eq' value='Bergen'/><condition attribute='employees' operator='gt' value='40'/></filter>", "Acme,Corp")]
+        public void ConditionsSelectTheirRecords(string filter, string names) {
+            service.Create(Entity("account", "name", "Acme", "city", "Oslo", "employees", 50));
+            service.Create(Entity("account", "name", "Beta", "employees", 10));
+            service.Create(Entity("account", "name", "Corp", "city", "Bergen", "employees", 9));
+            string results = service.Fetch("<fetch><entity name='account'><attribute name='name'/><filter>" + filter + "</filter><order attribute='name'/></entity></fetch>");
+            Assert.Equal(names, string.Join(",", XElement.Parse(results).Elements().Select(r => (string)r.Element("name"))));
+        }
+
+        [Fact]
+        public void FaultsNameTheirCause() {
+            Assert.Contains("Unknown operator", Assert.Throws<SoapException>(() => service.Fetch("<fetch><entity name='account'><filter><condition attribute='a' operator='near'/></filter></entity></fetch>")).Message);
+            Assert.Contains("no entity", Assert.Throws<SoapException>(() => service.Fetch("<fetch/>")).Message);
+            Assert.Contains("search window", Assert.Throws<SoapException>(() => service.Execute(new AppointmentRequest())).Message);
         }
     }
 }
